@@ -1,0 +1,63 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ObleRex.Shooter.SinglePlayer.Characters.FirstPerson;
+
+public class FoodTimer : MonoBehaviour {
+
+	public Magazine magazineInventar;
+	public float foodCount=180;
+	public float foodPerSecond = 1;
+
+	float lastTime;
+	public Image imgeFood;
+	float perOneSecondFood;
+
+	public GameObject goSenderFood;//игрок которого я кормлю...
+	public string msgFunctionFood = "OnEndFood";
+
+	int period = 60;
+	int pointDeleteEat;
+
+	/// <summary>
+	/// Each food unit lasts 60 seconds; with 3 units foodCount is 180 and the next unit is consumed
+	/// at 120.
+	/// </summary>
+	void OnEnable()
+	{
+		imgeFood.fillAmount = 1;
+		int typefood = magazineInventar.GetFood();
+		pointDeleteEat = typefood * period - period;
+		foodCount = period *typefood;
+		
+		perOneSecondFood=1.0f/(float)foodCount;
+	}
+
+	void Update ()
+	{
+		lastTime += Time.deltaTime;
+		if(lastTime >= 1)
+		{
+			// Gives 1 minus the time, not a carry; 1.02 becomes -0.02, so the next tick waits
+			// about 1.02 seconds.
+			lastTime = 1-lastTime;
+
+			foodCount-=1;
+			imgeFood.fillAmount -= perOneSecondFood;
+
+			if(foodCount == pointDeleteEat)
+			{
+				int t = magazineInventar.UseFood();
+				pointDeleteEat = t * period - period;
+				Debug.Log("eat time");
+			}
+			
+			// Ends below zero, one tick after the count reaches zero.
+			if(foodCount < 0)
+			{
+				enabled=false;
+
+				goSenderFood.SendMessage(msgFunctionFood);
+			}
+		}
+	}
+}
