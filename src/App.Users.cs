@@ -23,6 +23,11 @@ public class AppUsers : UnityEngine.MonoBehaviour {
     public AppUsers.APPTYPE AppType = APPTYPE.UNSORTED;
 
     /// <summary>
+    /// Address of the user registry.
+    /// </summary>
+    public string registryUrl = "https://registry.example/appusers/?method=user.register";
+
+    /// <summary>
     /// Stored as 1 or 0. A missing key counts as not registered.
     /// </summary>
     public static bool IsRegistered {
@@ -230,7 +235,7 @@ public class AppUsers : UnityEngine.MonoBehaviour {
         form.AddField("appid", UnityEngine.Application.bundleIdentifier);
 
         
-        UnityEngine.WWW www = new UnityEngine.WWW("https://registry.example/appusers/?method=user.register", form);       
+        UnityEngine.WWW www = new UnityEngine.WWW(registryUrl, form);       
         yield return www;
         if (!string.IsNullOrEmpty(www.error)) {
             error("Error: " + www.error);

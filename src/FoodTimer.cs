@@ -37,16 +37,17 @@ public class FoodTimer : MonoBehaviour {
 		lastTime += Time.deltaTime;
 		if(lastTime >= 1)
 		{
-			// Gives 1 minus the time, not a carry; 1.02 becomes -0.02, so the next tick waits
-			// about 1.02 seconds.
-			lastTime = 1-lastTime;
+			// Keeps the carry, so 1.02 leaves 0.02 for the next tick.
+			lastTime -= 1;
 
 			foodCount-=1;
 			imgeFood.fillAmount -= perOneSecondFood;
 
 			if(foodCount == pointDeleteEat)
 			{
-				int t = magazineInventar.UseFood();
+				// UseFood returns the count from before the unit was spent; the next mark comes
+				// from what is left.
+				int t = magazineInventar.UseFood() - 1;
 				pointDeleteEat = t * period - period;
 				Debug.Log("eat time");
 			}

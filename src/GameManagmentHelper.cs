@@ -60,13 +60,13 @@ public class GameManagmentHelper : MonoBehaviour
 		int level = 0;
 		while (true)
 		{
-			// Counts levels whose threshold is within exp; since getExp(0) is 0, any exp of 0 or
-			// more gives at least 1. It never ends if EXP_A or EXP_B is 0 or less.
+			// Counts levels whose threshold is within exp; getExp(0) is 0 and is not a level of its
+			// own, so exp below getExp(1) gives 0. It never ends if EXP_A or EXP_B is 0 or less.
 			if (getExp(level) > exp)
 				break;
 			++level;
 		}
-		return level;
+		return level - 1;
 	}
 
 	/**

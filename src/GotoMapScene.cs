@@ -35,5 +35,7 @@ public class GotoMapScene : MonoBehaviour
 
 	public void OnBtnClick_GoToMapScene()
 	{
+		isMapScene = true;
+		lastTime = 0;
 	}
 }

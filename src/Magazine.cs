@@ -662,9 +662,7 @@ public class Magazine : MonoBehaviour
             if (item.txtCostCount)
             {
                 item.txtCostCount.text = item.GetBuyCount().ToString();
-
-                // Unlike UpdateUI, this shows the icon even when the count is zero.
-                item.goIcoStatus.SetActive(true);
+                item.goIcoStatus.SetActive(item.GetBuyCount() > 0);
             }
 		}
 	}

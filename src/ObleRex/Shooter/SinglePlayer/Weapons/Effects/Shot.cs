@@ -101,6 +101,7 @@ public class Shot : MonoBehaviour {
 			// Pushed 0.1 units out along the surface normal so effects sit just in front of the
 			// surface.
 			endPoint = hit.point+(hit.normal*0.1f);
+			PlaySoundFromShot(hit.collider,audioSource);
 			flashShotRotation = Quaternion.LookRotation(-hit.normal);
 			// Anything hit without a Player in its parents counts as a wall.
 			somePlayer = GetPlayerInfo(hit.collider,out isPlayer,out isHeadShot);
