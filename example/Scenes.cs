@@ -72,8 +72,8 @@ public static class Scenes
         loader.txtLoading = MakeText("LoadingText", loader.goLoading);
 
         var prefabs = Make("Prefabs", null, false);
-        var preload = Make<PreLoadData>("PreLoadData");
-        preload.goPrefab = Make("Background", prefabs);
+        var background = Make("Background", prefabs);
+        Make<PreLoadData>("PreLoadData").goPrefab = background;
 
         var mainPanel = Make("MainPanel");
         Make("MapButton", mainPanel);
@@ -163,7 +163,7 @@ public static class Scenes
         for (int i = 0; i < count; i++)
         {
             float a = i * Mathf.PI * 2 / count;
-            Make(name + i, root).transform.position = new Vector3(Mathf.Cos(a) * radius, 5, Mathf.Sin(a) * radius);
+            Make(name + i, root).transform.position = new Vector3(Mathf.Cos(a) * radius, 1, Mathf.Sin(a) * radius);
         }
         return root;
     }

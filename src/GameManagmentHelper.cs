@@ -57,11 +57,11 @@ public class GameManagmentHelper : MonoBehaviour
 	*/
 	public int getLevel(int exp)
 	{
-		int level = 0;
+		int level = 1;
 		while (true)
 		{
-			// Counts levels whose threshold is within exp; getExp(0) is 0 and is not a level of its
-			// own, so exp below getExp(1) gives 0. It never ends if EXP_A or EXP_B is 0 or less.
+			// Counts the levels from 1 whose threshold is within exp, so exp below getExp(1) gives 0.
+			// It never ends if EXP_A or EXP_B is 0 or less.
 			if (getExp(level) > exp)
 				break;
 			++level;

@@ -1,6 +1,6 @@
 // Stand-in for the AdBuddiz SDK: no ad network behind it. Ads are ready only when a test's own call
 // sets AdBuddizBinding.ready or AdBuddizBinding.RewardedVideo.ready; showing one raises the SDK's
-// events (didHideAd, didComplete).
+// events (didHideAd at once; didComplete on the next frame, once the video is watched).
 using System;
 
 public static class AdBuddizBinding
@@ -30,7 +30,7 @@ public static class AdBuddizBinding
         {
             if (!ready) return;
             ready = false;
-            AdBuddizRewardedVideoManager.Raise("complete");
+            UnityEngine.Engine.later.Add(() => AdBuddizRewardedVideoManager.Raise("complete"));
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the AppLovin SDK: no ad network behind it. Ads are ready only when a test's own call
 // sets interstitialReady or rewardedReady; showing one sends the SDK's event strings to the listener
-// object's onAppLovinEventReceived.
+// object's onAppLovinEventReceived (a rewarded video's on the next frame, once it is watched).
 using UnityEngine;
 
 public static class AppLovin
@@ -28,8 +28,7 @@ public static class AppLovin
     {
         if (!rewardedReady) return;
         rewardedReady = false;
-        Send("REWARDAPPROVEDINFO");
-        Send("HIDDENREWARDED");
+        Engine.later.Add(() => { Send("REWARDAPPROVEDINFO"); Send("HIDDENREWARDED"); });
     }
 
     static void Send(string ev)

@@ -1,6 +1,6 @@
 // Stand-in for the Unity Ads SDK (UnityEngine.Advertisements): no ad network behind it. An ad is
 // ready only when a test's own call sets Advertisement.ready; showing it reports Finished through
-// the options' resultCallback.
+// the options' resultCallback on the next frame, once the ad is watched.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -23,7 +23,7 @@ namespace UnityEngine.Advertisements
         {
             ShowResult result = ready ? ShowResult.Finished : ShowResult.Failed;
             ready = false;
-            if (options != null && options.resultCallback != null) options.resultCallback(result);
+            if (options != null && options.resultCallback != null) Engine.later.Add(() => options.resultCallback(result));
         }
     }
 }

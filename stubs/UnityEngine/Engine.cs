@@ -15,6 +15,8 @@ namespace UnityEngine
         internal static readonly List<Component> comps = new List<Component>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(Object o, float at)> doomed = new List<(Object, float)>();
+        // SDK callbacks that arrive on the next frame, as an ad's result comes after it is watched.
+        internal static readonly List<Action> later = new List<Action>();
         static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
         static AsyncOperation loading;
         static int loadingIndex;
@@ -30,6 +32,13 @@ namespace UnityEngine
         {
             Time.Advance(deltaTime);
             SceneStep();
+            var due = later.ToArray();
+            later.Clear();
+            foreach (var a in due)
+            {
+                try { a(); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
             var snap = comps.ToArray();
             foreach (var c in snap)
                 if (c is MonoBehaviour m && m.live && !m.started)
@@ -87,6 +96,7 @@ namespace UnityEngine
             comps.Clear();
             coroutines.Clear();
             doomed.Clear();
+            later.Clear();
             scenes.Clear();
             loading = null;
             activeScene = 0;

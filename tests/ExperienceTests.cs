@@ -1,0 +1,46 @@
+using UnityEngine;
+using Xunit;
+
+public class ExperienceTests : GameTest
+{
+    [Fact]
+    public void J21_ExperienceAndPrices()
+    {
+        var h = new GameObject("Helper").AddComponent<GameManagmentHelper>();
+        h.lifeTime = 300;
+        h.gcTime = 60;
+        h.lifeLevelUpCount = 3;
+        h.firstExpAward = 10;
+        h.awardType = GameManagmentHelper.AWARD_LINEAR;
+        h.awardСfs = new[] { 3f };
+        Engine.RunFrame(0.02f);
+        // 5 units of play, thresholds 0, 10, 50, 140; a life's exp is 10*(0+1+2+3+4) = 100
+        Assert.Equal(2, h.getLevel(50));
+        Assert.Equal(2, h.getMaxLevel());
+        Assert.Equal(12f, h.getAward(4));
+        Assert.Equal(9f + 12f, h.getItemCost(2, 2));
+    }
+
+    [Fact]
+    public void J21_LevelsAwardsAndCosts()
+    {
+        var h = new GameObject("Helper").AddComponent<GameManagmentHelper>();
+        h.init(1440, 60, 7, 10); // 24 units, thresholds 0, 10, 52, ... 2127, 2971
+        Assert.Equal(0, h.getLevel(0));
+        Assert.Equal(0, h.getLevel(9));
+        Assert.Equal(1, h.getLevel(10));
+        Assert.Equal(1, h.getLevel(51));
+        Assert.Equal(2, h.getLevel(52));
+        Assert.Equal(8, h.getMaxLevel()); // exp 2760
+        h.awardType = GameManagmentHelper.AWARD_QUAD;
+        h.awardСfs = new[] { 1f, 2f };
+        Assert.Equal(33f, h.getAward(4));
+        h.awardType = 0;
+        Assert.Equal(0f, h.getAward(4));
+        h.awardType = GameManagmentHelper.AWARD_LINEAR;
+        // 24 / 5 = 4 units an item: the second covers units 5..8
+        Assert.Equal(5f + 6 + 7 + 8, h.getItemCost(2, 5));
+        Assert.Equal(25f, h.getItemCost(2, 5, 3)); // rest clamped to 0..1
+        Assert.Equal(26f, h.getItemCost(2, 5, -1));
+    }
+}
