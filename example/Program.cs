@@ -88,13 +88,22 @@ public static class Program
             if (method == null) continue;
             var parameters = method.GetParameters();
             var args = parameters.Select(p => p.HasDefaultValue ? p.DefaultValue : null).ToArray();
-            if (parameters.Length > 0 && arg != null)
+            var texts = arg == null ? new string[0] : parameters.Length == 1 ? new[] { arg } : arg.Split(' ');
+            for (int i = 0; i < texts.Length && i < parameters.Length; i++)
             {
-                var type = parameters[0].ParameterType;
-                args[0] = type == typeof(GameObject) ? FindAny(arg)
-                    : type == typeof(string) ? arg : Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+                var type = parameters[i].ParameterType;
+                args[i] = type == typeof(GameObject) ? FindAny(texts[i])
+                    : type == typeof(string) ? texts[i] : Convert.ChangeType(texts[i], type, CultureInfo.InvariantCulture);
             }
-            method.Invoke(component, args);
+            try
+            {
+                var result = method.Invoke(component, args);
+                if (method.ReturnType != typeof(void)) Console.WriteLine(methodName + ": " + result);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException);
+            }
             return;
         }
         Console.WriteLine("no method " + methodName + " on " + name);

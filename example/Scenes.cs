@@ -107,6 +107,14 @@ public static class Scenes
         }
         levels.arraDataUILocation = data;
         Make<UISelectObject>("Selector", map).gameObjectsUI = buttons;
+
+        var experience = Make<GameManagmentHelper>("GameManagmentHelper");
+        experience.lifeTime = 1440;
+        experience.gcTime = 60;
+        experience.lifeLevelUpCount = 10;
+        experience.firstExpAward = 10;
+        experience.awardType = GameManagmentHelper.AWARD_LINEAR;
+        experience.awardСfs = new[] { 5f };
         Activate();
     }
 
