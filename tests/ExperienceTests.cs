@@ -6,19 +6,14 @@ public class ExperienceTests : GameTest
     [Fact]
     public void J21_ExperienceAndPrices()
     {
-        var h = new GameObject("Helper").AddComponent<GameManagmentHelper>();
-        h.lifeTime = 300;
-        h.gcTime = 60;
-        h.lifeLevelUpCount = 3;
-        h.firstExpAward = 10;
-        h.awardType = GameManagmentHelper.AWARD_LINEAR;
-        h.awardСfs = new[] { 3f };
+        Engine.LoadScene(0);
         Engine.RunFrame(0.02f);
-        // 5 units of play, thresholds 0, 10, 50, 140; a life's exp is 10*(0+1+2+3+4) = 100
-        Assert.Equal(2, h.getLevel(50));
-        Assert.Equal(2, h.getMaxLevel());
-        Assert.Equal(12f, h.getAward(4));
-        Assert.Equal(9f + 12f, h.getItemCost(2, 2));
+        var h = Find<GameManagmentHelper>("GameManagmentHelper");
+        // 24 units of play, thresholds 0, 21, 106, 298, 638; a life's exp is 10*(0+1+...+23) = 2760
+        Assert.Equal(3, h.getLevel(500));
+        Assert.Equal(6, h.getMaxLevel());
+        Assert.Equal(20f, h.getAward(4));
+        Assert.Equal(5f * (5 + 6 + 7 + 8), h.getItemCost(2, 5));
     }
 
     [Fact]
