@@ -9,9 +9,6 @@ namespace UnityEngine
         internal string name;
         public float length { get; internal set; }
         public float normalizedTime { get; internal set; }
-        public int shortNameHash => Animator.StringToHash(name ?? "");
-        public int fullPathHash => Animator.StringToHash("Base Layer." + name);
-        public int nameHash => fullPathHash;
         public bool IsName(string n) => name != null && (n == name || n == "Base Layer." + name);
     }
 
@@ -41,7 +38,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public float speed = 1f;
-        public bool applyRootMotion;
         public List<AnimatorState> states = new List<AnimatorState>();
         [NonSerialized] Dictionary<string, float> floats = new Dictionary<string, float>();
         [NonSerialized] Dictionary<string, int> ints = new Dictionary<string, int>();
@@ -51,7 +47,6 @@ namespace UnityEngine
         [NonSerialized] float time;
         [NonSerialized] int fired;
 
-        public static int StringToHash(string name) => (int)Crc32.Compute(System.Text.Encoding.UTF8.GetBytes(name));
 
         public AnimatorState AddState(string name, float length, string trigger = null, string boolName = null, params StateMachineBehaviour[] behaviours)
         {
@@ -66,7 +61,6 @@ namespace UnityEngine
             triggers.Add(name);
             if (live) CheckTriggers();
         }
-        public void ResetTrigger(string name) => triggers.Remove(name);
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public void SetBool(string name, bool value)
         {
@@ -79,10 +73,8 @@ namespace UnityEngine
             }
             else if (!value && cur != null && cur.boolName == name) Leave();
         }
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
         public void SetFloat(string name, float value) => floats[name] = value;
         public void SetFloat(string name, float value, float dampTime, float deltaTime) => floats[name] = value;
-        public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
         public void SetInteger(string name, int value) => ints[name] = value;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info(cur);

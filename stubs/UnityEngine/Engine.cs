@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
@@ -288,26 +287,20 @@ namespace UnityEngine
 
     public static class Time
     {
-        static readonly Stopwatch clock = Stopwatch.StartNew();
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1f;
-        public static float realtimeSinceStartup => (float)clock.Elapsed.TotalSeconds;
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
-            deltaTime = dt * timeScale;
+            deltaTime = dt;
             time += deltaTime;
             frameCount++;
         }
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = 0f;
+            deltaTime = time = 0f;
             frameCount = 0;
-            timeScale = 1f;
         }
     }
 
@@ -318,12 +311,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
@@ -331,7 +318,6 @@ namespace UnityEngine
         internal bool done, stopped;
         object wait;
         int frame;
-        float until;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator it) { this.owner = owner; this.it = it; }
         internal override bool IsDoneForYield => done || stopped;
@@ -340,7 +326,7 @@ namespace UnityEngine
         {
             bool more;
             try { more = it.MoveNext(); }
-            catch (Exception e) { Debug.LogException(e); more = false; }
+            catch (Exception ex) { Debug.LogException(ex); more = false; }
             if (!more)
             {
                 done = true;
@@ -349,15 +335,13 @@ namespace UnityEngine
             }
             wait = it.Current;
             frame = Time.frameCount;
-            if (wait is WaitForSeconds w) until = Time.time + w.seconds;
-            else if (wait is IEnumerator e && owner.go.activeInHierarchy) wait = owner.StartCoroutine(e);
+            if (wait is IEnumerator e && owner.go.activeInHierarchy) wait = owner.StartCoroutine(e);
         }
 
         internal bool Ready(bool endOfFrame)
         {
             if (wait is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame || frame >= Time.frameCount) return false;
-            if (wait is WaitForSeconds) return Time.time >= until;
             if (wait is YieldInstruction y) return y.IsDoneForYield;
             return true;
         }
@@ -381,8 +365,6 @@ namespace UnityEngine.SceneManagement
     {
         public int buildIndex { get; internal set; }
         public string name => Engine.SceneName(buildIndex);
-        public bool isLoaded => true;
-        public bool IsValid() => true;
 
         /// <summary>Roots of the active scene, followed by the objects kept by DontDestroyOnLoad.</summary>
         public GameObject[] GetRootGameObjects()

@@ -15,7 +15,6 @@ namespace UnityEngine
         int id = ++lastId;
 
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => id;
 
         // Unity's null check: a destroyed object equals null.
         public static bool operator ==(Object a, Object b)
@@ -311,7 +310,6 @@ namespace UnityEngine
             get => en;
             set { if (en != value) { en = value; Engine.Refresh(this); } }
         }
-        public bool isActiveAndEnabled => en && go.activeInHierarchy;
         internal virtual void Tick() { }
     }
 
@@ -332,16 +330,10 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in Engine.coroutines) if (c.owner == this && c.it == routine) c.stopped = true;
-        }
         public void StopAllCoroutines()
         {
             foreach (var c in Engine.coroutines) if (c.owner == this) c.stopped = true;
         }
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object

@@ -21,7 +21,6 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = -1;
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
@@ -47,7 +46,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
     }
 
     public class BoxCollider : Collider
@@ -87,28 +85,9 @@ namespace UnityEngine
         }
     }
 
-    [Flags]
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-
     public class CharacterController : Collider
     {
-        public float height = 2f, radius = 0.5f, slopeLimit = 45f, stepOffset = 0.3f;
-        public Vector3 center;
-        [NonSerialized] Vector3 vel;
-        public bool isGrounded => true;
-        public Vector3 velocity => vel;
-
-        public CollisionFlags Move(Vector3 motion)
-        {
-            transform.position += motion;
-            vel = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
-            return CollisionFlags.None;
-        }
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move(speed * Time.deltaTime);
-            return true;
-        }
+        public float height = 2f;
     }
 
     public enum NavMeshPathStatus { PathComplete, PathPartial, PathInvalid }
@@ -116,28 +95,21 @@ namespace UnityEngine
     public sealed class NavMeshPath
     {
         public NavMeshPathStatus status = NavMeshPathStatus.PathInvalid;
-        public Vector3[] corners = new Vector3[0];
-        public void ClearCorners() => corners = new Vector3[0];
     }
 
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f, stoppingDistance, radius = 0.5f, height = 2f;
-        public bool updatePosition = true, updateRotation = true, isStopped, autoBraking = true;
-        [NonSerialized] Vector3 dest, vel;
+        public float speed = 3.5f, stoppingDistance;
+        public bool updatePosition = true, updateRotation = true;
+        [NonSerialized] Vector3 dest;
         [NonSerialized] bool has;
 
         public Vector3 destination { get => has ? dest : transform.position; set => SetDestination(value); }
-        public bool hasPath => has;
-        public bool pathPending => false;
-        public bool isOnNavMesh => true;
-        public float remainingDistance => has ? Vector3.Distance(transform.position, dest) : 0f;
-        public Vector3 velocity { get => vel; set => vel = value; }
         public Vector3 desiredVelocity
         {
             get
             {
-                if (!has || isStopped) return Vector3.zero;
+                if (!has) return Vector3.zero;
                 var to = dest - transform.position;
                 return to.magnitude > stoppingDistance && to.magnitude > 1e-5f ? to.normalized * speed : Vector3.zero;
             }
@@ -152,19 +124,12 @@ namespace UnityEngine
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
         {
             path.status = NavMeshPathStatus.PathComplete;
-            path.corners = new[] { transform.position, targetPosition };
             return true;
         }
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            return true;
-        }
-        public void ResetPath() => has = false;
 
         internal override void Tick()
         {
-            vel = desiredVelocity;
+            var vel = desiredVelocity;
             if (vel == Vector3.zero || !updatePosition) return;
             var pos = transform.position;
             var to = dest - pos;

@@ -31,7 +31,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string data, persistent;
+        static string data;
         static SystemLanguage? language;
         const string Languages = "af Afrikaans ar Arabic eu Basque be Belarusian bg Bulgarian ca Catalan cs Czech da Danish nl Dutch "
             + "en English et Estonian fo Faroese fi Finnish fr French de German el Greek he Hebrew iw Hebrew hu Hungarian is Icelandic "
@@ -44,9 +44,7 @@ namespace UnityEngine
         public static event Action quitting;
 
         public static string dataPath { get => data ?? Directory.GetCurrentDirectory() + "/Assets"; set => data = value; }
-        public static string persistentDataPath { get => persistent ?? Directory.GetCurrentDirectory() + "/PersistentData"; set => persistent = value; }
         public static bool isEditor { get; set; }
-        public static bool isPlaying => true;
         public static string productName { get; set; } = "HuntingGame";
         public static string bundleIdentifier { get; set; } = "com.example.huntinggame";
         public static RuntimePlatform platform { get; set; } =
@@ -98,13 +96,10 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message, Object context = null) => Application.Emit(Str(message), null, LogType.Log);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message, Object context = null) => Application.Emit(Str(message), null, LogType.Warning);
         public static void LogError(object message, Object context = null) => Application.Emit(Str(message), null, LogType.Error);
         public static void LogException(Exception exception, Object context = null) =>
             Application.Emit(exception.GetType().Name + ": " + exception.Message, exception.StackTrace, LogType.Exception);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
         public static void Break() { }
         static string Str(object m) => m == null ? "Null" : m.ToString();
     }
@@ -113,7 +108,6 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         /// <summary>Stand-in only: the host sets the value GetAxis returns.</summary>
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
     }
@@ -129,7 +123,6 @@ namespace UnityEngine
         class Data
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
         static string file = "playerprefs.json";
@@ -151,15 +144,12 @@ namespace UnityEngine
             }
         }
 
-        static void Drop(string key) { D.ints.Remove(key); D.floats.Remove(key); D.strings.Remove(key); }
+        static void Drop(string key) { D.ints.Remove(key); D.strings.Remove(key); }
         public static int GetInt(string key, int defaultValue = 0) => D.ints.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) { Drop(key); D.ints[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0f) => D.floats.TryGetValue(key, out var v) ? v : defaultValue;
-        public static void SetFloat(string key, float value) { Drop(key); D.floats[key] = value; }
         public static string GetString(string key, string defaultValue = "") => D.strings.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetString(string key, string value) { Drop(key); D.strings[key] = value; }
-        public static bool HasKey(string key) => D.ints.ContainsKey(key) || D.floats.ContainsKey(key) || D.strings.ContainsKey(key);
-        public static void DeleteKey(string key) => Drop(key);
+        public static bool HasKey(string key) => D.ints.ContainsKey(key) || D.strings.ContainsKey(key);
         public static void DeleteAll() => d = new Data();
         public static void Save()
         {
@@ -225,15 +215,9 @@ namespace UnityEngine
         public void Dispose() { }
     }
 
-    public abstract class PropertyAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : PropertyAttribute { }
+    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)] public sealed class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute

@@ -8,7 +8,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public int pixelWidth = 1280, pixelHeight = 720;
-        public float farClipPlane = 1000f, nearClipPlane = 0.3f, fieldOfView = 60f;
+        public float farClipPlane = 1000f;
         public int cullingMask = -1;
         public RenderTexture targetTexture;
 
@@ -24,12 +24,6 @@ namespace UnityEngine
 
         public void Render() { }
 
-        public Ray ScreenPointToRay(Vector3 pos)
-        {
-            float h = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad), aspect = pixelWidth / (float)pixelHeight;
-            var local = new Vector3((pos.x / pixelWidth * 2f - 1f) * h * aspect, (pos.y / pixelHeight * 2f - 1f) * h, 1f);
-            return new Ray(transform.position, transform.rotation * local);
-        }
     }
 
     public enum TextureFormat { RGB24 = 3, ARGB32 = 5, RGBA32 = 4 }
@@ -46,7 +40,6 @@ namespace UnityEngine
         public int depth;
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
         public bool Create() => true;
-        public void Release() { }
     }
 
     public class Texture2D : Texture
@@ -65,11 +58,6 @@ namespace UnityEngine
 
         static byte B(float f) => (byte)Math.Round(Math.Clamp(f, 0f, 1f) * 255f);
 
-        public Color GetPixel(int x, int y)
-        {
-            int i = (Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)) * 4;
-            return new Color(px[i] / 255f, px[i + 1] / 255f, px[i + 2] / 255f, px[i + 3] / 255f);
-        }
         public void SetPixel(int x, int y, Color c)
         {
             if (x < 0 || y < 0 || x >= width || y >= height) return;
@@ -220,14 +208,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f;
-        public bool loop, playOnAwake = true, mute;
-        [NonSerialized] bool playing;
-        public bool isPlaying => playing;
-        public void Play() => playing = true;
-        public void Stop() => playing = false;
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        public void Play() { }
     }
 }
 
@@ -253,8 +234,4 @@ namespace UnityEngine.UI
         public Texture texture;
     }
 
-    public class Button : MonoBehaviour
-    {
-        public bool interactable = true;
-    }
 }
