@@ -23,7 +23,7 @@ public static class AdBuddizBinding
     {
         public static bool ready;
 
-        public static void Fetch() { AdBuddizRewardedVideoManager.Raise(ready ? "fetch" : null); }
+        public static void Fetch() { if (ready) AdBuddizRewardedVideoManager.Raise("fetch"); }
         public static bool IsReadyToShow() { return ready; }
 
         public static void Show()

@@ -11,8 +11,6 @@ namespace Facebook.Unity
     public interface IResult
     {
         string RawResult { get; }
-        string Error { get; }
-        bool Cancelled { get; }
     }
 
     public interface ILoginResult : IResult { }
@@ -24,36 +22,29 @@ namespace Facebook.Unity
     class Result : ILoginResult, IGraphResult
     {
         public string RawResult { get; set; }
-        public string Error { get; set; }
-        public bool Cancelled { get; set; }
     }
 
     public static class FB
     {
-        public static bool IsInitialized { get; private set; }
-        public static bool IsLoggedIn { get; private set; }
+        static bool loggedIn;
 
         static string Email { get { return Environment.GetEnvironmentVariable("FB_EMAIL"); } }
 
-        public static void Init()
-        {
-            IsInitialized = true;
-        }
+        public static void Init() { }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
-            IsLoggedIn = !string.IsNullOrEmpty(Email);
+            loggedIn = !string.IsNullOrEmpty(Email);
             var info = new Dictionary<string, object>();
-            if (IsLoggedIn) info["access_token"] = Guid.NewGuid().ToString("N");
+            if (loggedIn) info["access_token"] = Guid.NewGuid().ToString("N");
             else info["cancelled"] = true;
-            callback(new Result { RawResult = MiniJSON.Json.Serialize(info), Cancelled = !IsLoggedIn });
+            callback(new Result { RawResult = MiniJSON.Json.Serialize(info) });
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)
         {
             var info = new Dictionary<string, object>();
-            Result result = new Result();
-            if (IsLoggedIn && query.StartsWith("/me"))
+            if (loggedIn && query.StartsWith("/me"))
             {
                 info["id"] = Math.Abs(Email.GetHashCode()).ToString();
                 info["name"] = Environment.GetEnvironmentVariable("FB_NAME") ?? string.Empty;
@@ -61,11 +52,9 @@ namespace Facebook.Unity
             }
             else
             {
-                result.Error = "An active access token must be used to query information about the current user.";
-                info["error"] = new Dictionary<string, object> { { "message", result.Error } };
+                info["error"] = new Dictionary<string, object> { { "message", "An active access token is needed to ask about the current user." } };
             }
-            result.RawResult = MiniJSON.Json.Serialize(info);
-            callback(result);
+            callback(new Result { RawResult = MiniJSON.Json.Serialize(info) });
         }
     }
 }
