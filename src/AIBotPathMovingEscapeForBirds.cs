@@ -139,6 +139,7 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 		if (player.isDeath)
 		{
 			isMove = false;
+			agent.speed = 0;
 			stateAnimal = StateAnimal.None;
 			return;
 		}

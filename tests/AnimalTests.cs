@@ -105,6 +105,9 @@ public class AnimalTests : GameTest
         Assert.True(b.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).IsName("death"));
         Engine.RunFrame(0.02f);
         Assert.Equal(S.None, b.stateAnimal);
+        var fell = b.transform.position;
+        Engine.Run(1);
+        Assert.Equal(fell, b.transform.position);
     }
 
     [Fact]

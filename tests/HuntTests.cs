@@ -5,7 +5,7 @@ using Xunit;
 
 public class HuntTests : GameTest
 {
-    public class Hits : MonoBehaviour { public int food, wild; void OnEndFood() => food++; void OnGetWildfow() => wild++; }
+    public class Hits : MonoBehaviour { public int food; void OnEndFood() => food++; }
 
     static Hits Listen() => GameObject.Find("GameBehavior").AddComponent<Hits>();
     static bool Over => GameObject.Find("GameOver") != null;
@@ -51,11 +51,12 @@ public class HuntTests : GameTest
     public void J9_Collecting()
     {
         StartHunt();
-        var hits = Listen();
+        int gold = AchievementsManager.CurrentGold;
         var prefab = Find<SpawnBots>("SpawnBots").goPrefabs[0];
         var at = GameObject.Find("Hunter").transform.position;
         var near = Object.Instantiate(prefab, at + new Vector3(4, 0, 0), Quaternion.identity); // 4 units: near enough
         var far = Object.Instantiate(prefab, at + new Vector3(0, 0, 6), Quaternion.identity);
+        far.name = "Boar";
         near.GetComponent<Player>().isDeath = far.GetComponent<Player>().isDeath = true;
         Engine.Run(1.1f);
         var c = Find<WildfowlCollector>("GameBehavior");
@@ -64,18 +65,21 @@ public class HuntTests : GameTest
         Assert.True(far.GetComponent<GetWildfowl>().goRowAnimation.activeSelf);
         Assert.Equal((1, 0), (c.animalData[0].countDie, c.animalData[1].countDie));
         Assert.Equal("1", c.textCountWildfow.text);
-        Assert.Equal(1, hits.wild);
+        Assert.Equal(gold + 50, AchievementsManager.CurrentGold);
         Assert.Equal(1, PlayerPrefs.GetInt("Progress_GetAnimals"));
+        far.transform.position = at;
+        Engine.Run(1);
+        Assert.Equal(gold + 80, AchievementsManager.CurrentGold);
 
         c.OnGetWildfowl("BoarDeer"); // substring match: counts for both
-        Assert.Equal((2, 1), (c.animalData[0].countDie, c.animalData[1].countDie));
-        Assert.Equal(130, c.GetGoldFromDieAnimals());
-        Assert.Equal(2, PlayerPrefs.GetInt("Progress_GetAnimals"));
+        Assert.Equal((2, 2), (c.animalData[0].countDie, c.animalData[1].countDie));
+        Assert.Equal(160, c.GetGoldFromDieAnimals());
+        Assert.Equal(3, PlayerPrefs.GetInt("Progress_GetAnimals"));
         c.StoryCounterDie();
         c.OnGetWildfowl("Boar");
-        Assert.Equal(4, c.countWildfowl);
+        Assert.Equal(5, c.countWildfowl);
         c.ReStoryCounterDie();
-        Assert.Equal((2, 1), (c.animalData[0].countDie, c.animalData[1].countDie));
+        Assert.Equal((2, 2), (c.animalData[0].countDie, c.animalData[1].countDie));
         c.ClearCounterDie();
         Assert.Equal(0, c.countWildfowl);
     }

@@ -4,12 +4,15 @@ using ObleRex.Shooter.SinglePlayer.Characters.FirstPerson;
 namespace ForestHunt
 {
 	/// <summary>
-	/// Ends the hunt when the warden finds no licence or when the food runs out.
+	/// Ends the hunt when the warden finds no licence or when the food runs out; credits the gold
+	/// of collected animals.
 	/// </summary>
 	public class GameBehavior : MonoBehaviour
 	{
 		public Player player;
 		public GameObject goGameOver;
+
+		private int goldCredited;
 
 		public void OnEndAnimationEger()
 		{
@@ -17,6 +20,13 @@ namespace ForestHunt
 			{
 				GameOver();
 			}
+		}
+
+		void OnGetWildfow()
+		{
+			int gold = GetComponent<WildfowlCollector>().GetGoldFromDieAnimals();
+			AchievementsManager.AddGold(gold - goldCredited);
+			goldCredited = gold;
 		}
 
 		void OnEndFood()
