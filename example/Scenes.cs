@@ -250,6 +250,7 @@ public static class Scenes
         };
         var shotGun = MakeWeapon("ShotGun", camera.gameObject, 0, pools, sounds);
         shotGun.maxAmmoInMagazine = 2;
+        shotGun.isBuy = true;
         shotGun.shotGunEffect = true;
         shotGun.shotGunParticle = 6;
         shotGun.GetComponent<Animator>().AddState("reload", 0.5f, "reload", null, ScriptableObject.CreateInstance<StateReload_Start>()).next = "reloadOne";

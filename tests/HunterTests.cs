@@ -214,6 +214,28 @@ public class HunterTests : GameTest
     }
 
     [Fact]
+    public void J12_WeaponChange()
+    {
+        Hunt();
+        hp.OnBtnClickSetWeapon(1);
+        Engine.Run(1.2f);
+        Assert.Equal(0, hp.currentWeapon);
+        PlayerPrefs.SetInt("magazine_Karabin", 1); // bought in the shop
+        PlayerPrefs.SetInt("magazine_ammoKarabin", 10);
+        Hunt();
+        var kb = Find<Weapon>("Karabin");
+        hp.OnBtnClickSetWeapon(1);
+        Engine.Run(0.6f);
+        Assert.Equal((1, "KarabinGet"), (hp.currentWeapon, Clip));
+        Engine.Run(0.6f);
+        Assert.True(kb.meshRenderer_gun[0].activeSelf);
+        Assert.False(sg.meshRenderer_gun[0].activeSelf);
+        Find<Animator>("Karabin").SetTrigger("attack");
+        Assert.Equal((4, "4"), (kb.ammo, Find<Text>("AmmoText").text));
+        Assert.Equal((9, 2), (PlayerPrefs.GetInt("magazine_ammoKarabin"), PlayerPrefs.GetInt("magazine_ammoShotGun")));
+    }
+
+    [Fact]
     public void J15_StartAtChosenLocation()
     {
         ManagerLocation.currentIndexLocation = 3;

@@ -16,6 +16,8 @@ public class Player : MonoBehaviour {
 	public bool isDeath;
 	public float heightPlayerFromground = 1;
 	public string triggerDeath = "death";
+	public string triggerShow = "show";
+	public string triggerHide = "hide";
 
 	public Weapon[] weapons = new Weapon[0];
 	public int currentWeapon;
@@ -27,6 +29,7 @@ public class Player : MonoBehaviour {
 
 	private string busy;
 	private bool isPause;
+	private int nextWeapon = -1;
 
 	private Weapon CurrentWeapon { get { return weapons[currentWeapon]; } }
 
@@ -60,6 +63,17 @@ public class Player : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// A weapon button: hides the held weapon, then shows the chosen one if it is bought.
+	/// </summary>
+	public void OnBtnClickSetWeapon(int index) {
+		if (!weapons[index].isBuy || index == currentWeapon || busy != null || isPause) {
+			return;
+		}
+		nextWeapon = index;
+		CurrentWeapon.GetComponentInChildren<Animator>().SetTrigger(triggerHide);
+	}
+
 	public void OnBeginShow() {
 		CurrentWeapon.SetActive(true, textAmmoCount);
 		CurrentWeapon.PlayGetWeapon();
@@ -78,6 +92,11 @@ public class Player : MonoBehaviour {
 	public void OnEndHide() {
 		CurrentWeapon.SetActive(false, textAmmoCount);
 		End("hide");
+		if (nextWeapon >= 0) {
+			currentWeapon = nextWeapon;
+			nextWeapon = -1;
+			CurrentWeapon.GetComponentInChildren<Animator>().SetTrigger(triggerShow);
+		}
 	}
 
 	public void OnBeginReload() {
