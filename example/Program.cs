@@ -28,6 +28,9 @@ public static class Program
             {
                 Run(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
             }
+            // A player that quits unloads every object and writes PlayerPrefs.
+            Engine.Reset();
+            PlayerPrefs.Save();
         }
     }
 
@@ -41,8 +44,8 @@ public static class Program
                 for (int k = 2; k < words.Length; k++)
                 {
                     var name = string.Join(" ", words, 1, k - 1);
-                    if (!GameObject.Find(name) && k < words.Length - 1) continue;
-                    Tap(GameObject.Find(name), name, words[k], k + 1 < words.Length ? string.Join(" ", words, k + 1, words.Length - k - 1) : null);
+                    if (!FindAny(name) && k < words.Length - 1) continue;
+                    Tap(FindAny(name), name, words[k], k + 1 < words.Length ? string.Join(" ", words, k + 1, words.Length - k - 1) : null);
                     Engine.RunFrame(0.02f);
                     return;
                 }
@@ -78,7 +81,7 @@ public static class Program
     {
         if (!go)
         {
-            Console.WriteLine("no active object " + name);
+            Console.WriteLine("no object " + name);
             return;
         }
         foreach (var component in go.GetComponents<Component>())

@@ -179,11 +179,13 @@ namespace UnityEngine
         public byte[] data => new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result;
     }
 
-    /// <summary>A real HTTP request run in the background; a coroutine yielding it resumes once isDone.</summary>
+    /// <summary>A real HTTP request run in the background; a coroutine yielding it resumes once isDone,
+    /// and its frame waits up to 5 s for the answer so that fast frames do not outrun it.</summary>
     public class WWW : YieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         volatile bool done;
+        readonly Task task;
         string body = "", err;
         byte[] raw = new byte[0];
 
@@ -191,7 +193,7 @@ namespace UnityEngine
         public WWW(string url, WWWForm form)
         {
             this.url = url;
-            Task.Run(async () =>
+            task = Task.Run(async () =>
             {
                 try
                 {
@@ -211,7 +213,7 @@ namespace UnityEngine
         public string text => done ? body : "";
         public byte[] bytes => done ? raw : new byte[0];
         public string error => done ? err : null;
-        internal override bool IsDoneForYield => done;
+        internal override bool IsDoneForYield => task.Wait(5000);
         public void Dispose() { }
     }
 
