@@ -228,6 +228,8 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 				}
 				break;
 			case StateAnimal.Alerness:
+				// Already alert: a far alert raised meanwhile is taken up here.
+				stateAlertFar = false;
 				lastAlertTime += Time.deltaTime;
 				// Once alertTime passes or a near alert fires, the animator bool is cleared; the
 				// switch to sprint comes from the animation callback OnStateEnd_Alerness.
@@ -473,6 +475,8 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 			animator.SetBool(stateAlerness, true);
 			stateAnimal = StateAnimal.Alerness;
 			stateAlertFar = false;
+			isMove = false;
+			lastAlertTime = 0;
 			return true;
 		}
 

@@ -209,7 +209,11 @@ public class AppUsers : UnityEngine.MonoBehaviour {
         }
     }
     private void OnFBLoginComplete(IResult result) {
-        // Runs whether or not login succeeded or was cancelled.
+        // Runs whether or not login succeeded; a cancelled or failed login asks for no profile.
+        if (result.Cancelled || !string.IsNullOrEmpty(result.Error)) {
+            error("Error: " + result.RawResult);
+            return;
+        }
         FB.API("/me?fields=id,birthday,devices,education,locale,religion,timezone,gender,name,email", HttpMethod.GET, OnFBGetInfoComplete);
     }
     
@@ -217,7 +221,11 @@ public class AppUsers : UnityEngine.MonoBehaviour {
         
         UnityEngine.Debug.Log("get info: " + result.RawResult);
         Dictionary<string,object> info = MiniJSON.Json.Deserialize(result.RawResult) as Dictionary<string,object>;
-        // Throws if the reply has no email field, which happens when that permission was declined.
+        // A reply without an email field (the permission was declined, or an error) registers nothing.
+        if (info == null || !info.ContainsKey("email")) {
+            error("Error: " + result.RawResult);
+            return;
+        }
         string email = info["email"].ToString();
         
         StartCoroutine(registerUser(email, result.RawResult));
@@ -277,11 +285,14 @@ public class AppUsers : UnityEngine.MonoBehaviour {
         }
     }
     /// <summary>
-    /// On a network error the callbacks are dropped without calling fail.
+    /// On an error the callbacks are dropped after calling fail.
     /// </summary>
     private void error(string data) {
+        AppUsers.Delegate fn = _fail;
         _success = null;
         _fail = null;
         UnityEngine.Debug.Log(data);
+
+        if (fn != null) { fn(); }
     }
 }

@@ -114,9 +114,9 @@ public class GameManagmentHelper : MonoBehaviour
 		for (int i = 0; i < s; ++i)
 			cost += getAward(s * (index - 1) + i + 1);
 		var r = Mathf.Max(0, Mathf.Min(1, rest)); // нормированный остаток
-		// Without random only the clamped rest (0..1) is subtracted; with random a whole amount
-		// below cost*r is taken off.
-		return cost - (random ? Random.Range(0, Mathf.RoundToInt(cost * r)) : r);
+		// Without random the share cost*r of the clamped rest (0..1) is taken off; with random a
+		// whole amount below cost*r.
+		return cost - (random ? Random.Range(0, Mathf.RoundToInt(cost * r)) : cost * r);
 	}
 
 }

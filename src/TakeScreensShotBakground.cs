@@ -93,6 +93,7 @@ public class TakeScreensShotBakground : MonoBehaviour {
 			RenderTexture.active = null;
 	   		Destroy(rt);
 		    byte[] bytes = tex.EncodeToPNG();
+		    Destroy(tex);
 		    string filename = ScreenShotName(funcWidth, funcHeight);
 		    System.IO.File.WriteAllBytes(filename, bytes);
 			Debug.Log(String.Format("Took screenshot to: {0}", filename));

@@ -78,10 +78,14 @@ public class AnimalTests : GameTest
         Engine.Run(0.6f);
         Assert.Equal(S.Alerness, d.stateAnimal);
         Assert.True(d.animator.GetBool("Alertness"));
+        Assert.False(d.isMove); // looks around where it stands
         Engine.Run(4);
         Assert.Equal(S.Alerness, d.stateAnimal);
         Engine.Run(1.2f);
         Assert.Equal(S.AlernessSprint, d.stateAnimal);
+        for (int i = 0; i < 1000 && d.stateAnimal == S.AlernessSprint; i++) Engine.RunFrame(0.02f);
+        Engine.RunFrame(0.02f);
+        Assert.Equal(S.Walking, d.stateAnimal); // safe: the far alerts seen while alert are spent
         Assert.True(b.stateAnimal < S.Alerness);
         hunter.position = b.transform.position + new Vector3(15, 0, 0);
         fpc.OnBtnClickSetRun();

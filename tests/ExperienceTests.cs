@@ -35,7 +35,7 @@ public class ExperienceTests : GameTest
         h.awardType = GameManagmentHelper.AWARD_LINEAR;
         // 24 / 5 = 4 units an item: the second covers units 5..8
         Assert.Equal(5f + 6 + 7 + 8, h.getItemCost(2, 5));
-        Assert.Equal(25f, h.getItemCost(2, 5, 3)); // rest clamped to 0..1
+        Assert.Equal(0f, h.getItemCost(2, 5, 3)); // rest clamped to 0..1, that share of the cost off
         Assert.Equal(26f, h.getItemCost(2, 5, -1));
     }
 }

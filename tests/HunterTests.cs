@@ -108,6 +108,11 @@ public class HunterTests : GameTest
         Fire();
         Assert.Equal("ShotGunShot", Clip);
         Assert.Equal(0, Active("BloodHits") + Active("FlashHits"));
+        wall.SetActive(true);
+        sg.ammoShot.isKnife = true; // a knife has no bullet pool
+        sg.ammoShot.bullet = null;
+        Fire();
+        Assert.Equal((1, 2), (Active("FlashHits"), Active("BulletHoles")));
     }
 
     [Fact]

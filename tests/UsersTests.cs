@@ -63,7 +63,7 @@ public class UsersTests : GameTest
         Until(() => logged);
         Application.logMessageReceived -= log;
         Assert.True(logged);
-        Assert.Equal((0, 1), (ok, fail));
+        Assert.Equal((0, 2), (ok, fail)); // a network error calls fail
         Assert.False(AppUsers.IsRegistered);
     }
 
@@ -73,13 +73,16 @@ public class UsersTests : GameTest
         using var reg = new RegistryServer();
         var u = Menu(reg.Url);
         var old = Environment.GetEnvironmentVariable("FB_EMAIL");
-        Environment.SetEnvironmentVariable("FB_EMAIL", "fb@example.org");
+        Environment.SetEnvironmentVariable("FB_EMAIL", null);
         try
         {
             int ok = 0, fail = 0;
+            u.LoginFBAndRegisterUser(() => ok++, () => fail++); // cancelled: fail, no profile asked
+            Assert.Equal((0, 1), (ok, fail));
+            Environment.SetEnvironmentVariable("FB_EMAIL", "fb@example.org");
             u.LoginFBAndRegisterUser(() => ok++, () => fail++);
-            Until(() => ok + fail > 0);
-            Assert.Equal((1, 0), (ok, fail));
+            Until(() => ok + fail > 1);
+            Assert.Equal((1, 1), (ok, fail));
             Assert.True(AppUsers.IsRegistered);
             Assert.Contains("fb@example.org", AppUsers.UserInfo);
         }

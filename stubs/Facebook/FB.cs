@@ -11,6 +11,8 @@ namespace Facebook.Unity
     public interface IResult
     {
         string RawResult { get; }
+        bool Cancelled { get; }
+        string Error { get; }
     }
 
     public interface ILoginResult : IResult { }
@@ -22,6 +24,8 @@ namespace Facebook.Unity
     class Result : ILoginResult, IGraphResult
     {
         public string RawResult { get; set; }
+        public bool Cancelled { get; set; }
+        public string Error { get; set; }
     }
 
     public static class FB
@@ -38,7 +42,7 @@ namespace Facebook.Unity
             var info = new Dictionary<string, object>();
             if (loggedIn) info["access_token"] = Guid.NewGuid().ToString("N");
             else info["cancelled"] = true;
-            callback(new Result { RawResult = MiniJSON.Json.Serialize(info) });
+            callback(new Result { RawResult = MiniJSON.Json.Serialize(info), Cancelled = !loggedIn });
         }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback)

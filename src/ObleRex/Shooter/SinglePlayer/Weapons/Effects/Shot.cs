@@ -229,7 +229,7 @@ public class Shot : MonoBehaviour {
 
 			if(bulletHole != null)
 			{
-				bulletHole.GetComponent<TimeManager>().closeTime = Vector3.Distance(trSpawnPoint.position,endPoint)/(ammo.speed*multipleSpeed);
+				bulletHole.GetComponent<TimeManager>().closeTime = hitObj.GetComponent<TimeManager>().closeTime;
 				if(arbaletRowEffect)
 				{
 					// With this effect the spawn point object is hidden, so later shots from it
