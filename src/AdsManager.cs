@@ -79,11 +79,8 @@ public class AdsManager : MonoBehaviour {
         AdBuddizManager.didHideAd += DidHideAd;
         AdBuddizBinding.RewardedVideo.Fetch();
         AdBuddizBinding.CacheAds();
-        string unityAdsId = string.Empty;
         // The Android ID is used on every platform, as are the AdMob IDs below.
-        unityAdsId = UnityAdsIdANDROID;
-            
-        Advertisement.Initialize(unityAdsId, false);
+        Advertisement.Initialize(UnityAdsIdANDROID, false);
     }
 
     /// <summary>
@@ -218,9 +215,7 @@ public class AdsManager : MonoBehaviour {
 
     void RequestAdMobBanner()
     {
-        string adUnitId = AdMobBannerIdANDROID;
-
-        bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
+        bannerView = new BannerView(AdMobBannerIdANDROID, AdSize.Banner, AdPosition.Bottom);
         bannerView.LoadAd(createAdRequest());
     }
 
@@ -230,9 +225,7 @@ public class AdsManager : MonoBehaviour {
     /// </summary>
     void RequestAdmobInter()
     {
-        string adUnitId = AdMobInterstitialIdANDROID;
-
-        interstitial = new InterstitialAd(adUnitId);
+        interstitial = new InterstitialAd(AdMobInterstitialIdANDROID);
 
         interstitial.AdClosed += HandleInterstitialClosed;
 
@@ -241,9 +234,7 @@ public class AdsManager : MonoBehaviour {
 
     AdRequest createAdRequest()
     {
-        AdRequest request = new AdRequest.Builder().Build();
-
-        return request;
+        return new AdRequest.Builder().Build();
     }
     void OnEnable()
     {

@@ -107,8 +107,7 @@ public class ArrowsToAnimals : MonoBehaviour {
 	void SetPositionToCamera(Vector3 camPos,Transform arrow,Transform trBot)
 	{
 		Ray ray = new Ray(camPos,trBot.position - mainCamera.transform.position);
-		Vector3 newPosition = ray.GetPoint(distanceParticle);
-		arrow.transform.position = newPosition;
+		arrow.transform.position = ray.GetPoint(distanceParticle);
 
 		if(isCameraFarDistance)
 		{

@@ -29,7 +29,7 @@ public class FoodTimer : MonoBehaviour {
 		pointDeleteEat = typefood * period - period;
 		foodCount = period *typefood;
 		
-		perOneSecondFood=1.0f/(float)foodCount;
+		perOneSecondFood=1.0f/foodCount;
 	}
 
 	void Update ()

@@ -55,10 +55,9 @@ public class GetWildfowl : MonoBehaviour {
 	
 	void GetBot()
 	{
-		GameObject go = GameObject.Find("GameBehavior");
 		// Passes this object's name, which WildfowlCollector matches against animal names; the
 		// object is then destroyed.
-		go.GetComponent<WildfowlCollector>().OnGetWildfowl(name);
+		GameObject.Find("GameBehavior").GetComponent<WildfowlCollector>().OnGetWildfowl(name);
 		Destroy(gameObject);
 	}
 }

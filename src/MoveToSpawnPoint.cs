@@ -17,11 +17,9 @@ public class MoveToSpawnPoint : MonoBehaviour {
 
 	void LoadAtLevel()
 	{
-	    var currentIndex = ManagerLocation.currentIndexLocation;
         useSpawnPointsWithLevels.CalculatePoint();
 	    // Without random moving, the current location index picks the point, so it must be less
 	    // than points.Length.
-	    Vector3 pos = useSpawnPointsWithLevels.points[isRandomMoving ? Random.Range(0, useSpawnPointsWithLevels.points.Length) : currentIndex].position;
-        transform.position = pos;
+	    transform.position = useSpawnPointsWithLevels.points[isRandomMoving ? Random.Range(0, useSpawnPointsWithLevels.points.Length) : ManagerLocation.currentIndexLocation].position;
 	}
 }

@@ -18,7 +18,7 @@ public class PreLoadData : MonoBehaviour {
     /// </summary>
     void Awake(){
         if (instance == null){
-            instance = Instantiate(goPrefab, goPrefab.transform.position, goPrefab.transform.rotation) as GameObject;
+            instance = Instantiate(goPrefab, goPrefab.transform.position, goPrefab.transform.rotation);
             instance.transform.parent = transform;
         }
         DontDestroyOnLoad(this);

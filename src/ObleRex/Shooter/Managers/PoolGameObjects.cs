@@ -52,8 +52,7 @@ namespace ObleRex.Shooter.Managers
 
 		public GameObject CreateNoActiveObject(Transform newParent)
 		{
-			GameObject go = null;
-			go = Object.Instantiate(goPrefabs[currentIndex]);
+			GameObject go = Object.Instantiate(goPrefabs[currentIndex]);
 			go.transform.parent = newParent;
 			m_listGameObjects.Add(go);
 

@@ -24,8 +24,7 @@ public class ScreenShot : MonoBehaviour {
 		// The counter starts from zero each run, so earlier files with the same number are
 		// overwritten.
 		count+=1;
-		string test = String.Format(strFormat,path,count);
-		Application.CaptureScreenshot(test,superSize);
+		Application.CaptureScreenshot(String.Format(strFormat,path,count),superSize);
 	}
 
 	void Start () {

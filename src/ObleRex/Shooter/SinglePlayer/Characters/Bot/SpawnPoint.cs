@@ -102,9 +102,7 @@ namespace ObleRex.Shooter.SinglePlayer.Characters.Bot
 
 			if (listTransform.Count > 0)
 			{
-				int index = Random.Range(0, listTransform.Count);
-				Transform tr = listTransform[index];
-				return tr;
+				return listTransform[Random.Range(0, listTransform.Count)];
 			}
 			else
 			{
