@@ -121,9 +121,9 @@ public class AnimalTests : GameTest
         var times = new List<float>();
         for (int i = 0; i < 1250; i++)
         {
-            int n = bots.GetActiveObjecst();
+            int n = bots.GetActiveObjects();
             Engine.RunFrame(0.02f);
-            if (bots.GetActiveObjecst() > n)
+            if (bots.GetActiveObjects() > n)
             {
                 times.Add(Time.time);
                 Assert.Equal(1, bots.GetList[^1].transform.position.y);
@@ -134,7 +134,7 @@ public class AnimalTests : GameTest
         Assert.Equal(5, times[2] - times[1], 1);
         bots.GetList[0].SetActive(false);
         Engine.Run(5);
-        Assert.Equal(3, bots.GetActiveObjecst());
+        Assert.Equal(3, bots.GetActiveObjects());
         Assert.Equal(3, bots.GetList.Count);
     }
 

@@ -12,7 +12,7 @@ public class HunterTests : GameTest
     void Hunt() { StartHunt(); sg = Find<Weapon>("ShotGun"); sg.shotGunEffect = false; hp = Find<Player>("Hunter"); cam = Find<Camera>("Main Camera").transform; }
     void Fire() => Find<Animator>("ShotGun").SetTrigger("attack");
     string Clip => hp.audioSource.clip?.name;
-    static int Active(string pool) => Find<PoolGameObjects>(pool).GetActiveObjecst();
+    static int Active(string pool) => Find<PoolGameObjects>(pool).GetActiveObjects();
     GameObject Box(float dist, string tag = "Untagged", Transform parent = null)
     {
         var g = new GameObject(tag) { tag = tag };
@@ -151,7 +151,7 @@ public class HunterTests : GameTest
             var t = g.AddComponent<TimeManager>();
             t.closeTime = 0.1f;
             t.typeBehavior = b;
-            t.closeTimeIvent += (p, d, h) => calls++;
+            t.closeTimeEvent += (p, d, h) => calls++;
             return t;
         }
         var off = Tm(TB.Disable); var kill = Tm(TB.Destroy); var kp = new GameObject("p"); Tm(TB.DestroyParent, kp);

@@ -111,18 +111,18 @@ namespace ObleRex.Shooter.Managers
 
 		public GameObject GetObject(Vector3 position, Quaternion rotation, bool state,Transform newParent = null)
 		{
-			GameObject bullet = GetObject(newParent);
+			GameObject go = GetObject(newParent);
 
-			bullet.transform.position = position;
-			bullet.transform.rotation = rotation;
+			go.transform.position = position;
+			go.transform.rotation = rotation;
 			// Position and rotation are set before activation so the object does not appear at its
 			// old place for a frame.
-			bullet.SetActive(state);
+			go.SetActive(state);
 
-			return bullet;
+			return go;
 		}
 
-		public int GetActiveObjecst()
+		public int GetActiveObjects()
 		{
 			int count = 0;
 			foreach (var goList in m_listGameObjects)

@@ -31,7 +31,7 @@ namespace ObleRex.Shooter.Managers
 			if (lastTime >= time)
 			{
 				lastTime = 0;
-				if (GetActiveObjecst() < maxGos)
+				if (GetActiveObjects() < maxGos)
 				{
 					CreateOneFromGenerator();
 				}

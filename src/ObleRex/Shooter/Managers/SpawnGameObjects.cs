@@ -24,7 +24,7 @@ namespace ObleRex.Shooter.Managers
 			if (lastTime >= time)
 			{
 				lastTime = 0;
-				if (GetActiveObjecst() < maxGos)
+				if (GetActiveObjects() < maxGos)
 				{
 					CreateOneFromGenerator();
 				}

@@ -9,12 +9,12 @@ namespace ObleRex.Shooter.Managers
 	public class TimeManager : MonoBehaviour
 	{
 		public float closeTime = 1;
-		public delegate void CloseTimeDelegate(Player hitToPalyer, int damage, bool isHeadShot);
+		public delegate void CloseTimeDelegate(Player hitToPlayer, int damage, bool isHeadShot);
 
-		public CloseTimeDelegate closeTimeIvent;
+		public CloseTimeDelegate closeTimeEvent;
 
 		[HideInInspector]
-		public Player hitToPalyer;
+		public Player hitToPlayer;
 		[HideInInspector]
 		public int damage;
 		[HideInInspector]
@@ -83,11 +83,11 @@ namespace ObleRex.Shooter.Managers
 						enabled = false;
 						break;
 				}
-				if (closeTimeIvent != null)
+				if (closeTimeEvent != null)
 				{
-					closeTimeIvent(hitToPalyer, damage, isHeadShot);
+					closeTimeEvent(hitToPlayer, damage, isHeadShot);
 					// Cleared after the call, so each subscription fires at most once.
-					closeTimeIvent = null;
+					closeTimeEvent = null;
 				}
 			}
 

@@ -62,10 +62,10 @@ namespace ObleRex.Shooter.SinglePlayer.Characters.Bot
             // 2000 span.
             Ray ray = new Ray(pointUp, pointDown - pointUp);
 
-            RaycastHit hits;
-            if (Physics.Raycast(ray, out hits, 3000f, wallsLayerMask.value))
+            RaycastHit hit;
+            if (Physics.Raycast(ray, out hit, 3000f, wallsLayerMask.value))
             {
-                Vector3 pos = hits.point;
+                Vector3 pos = hit.point;
                 // Raises the point 1 unit above the hit surface; if nothing is hit, the point
                 // keeps its old position.
                 pos.y = pos.y + 1f;

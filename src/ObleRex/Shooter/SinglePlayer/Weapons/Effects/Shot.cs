@@ -197,9 +197,9 @@ public class Shot : MonoBehaviour {
 					timer.damage = damage;
 					timer.isHeadShot=false;
 				}
-				timer.hitToPalyer = somePlayer;
+				timer.hitToPlayer = somePlayer;
 				// Damage is applied when the timer closes, not at raycast time.
-				timer.closeTimeIvent += OnDamageHit;
+				timer.closeTimeEvent += OnDamageHit;
 			}
 
 			hitObj.SetActive(true);
