@@ -35,7 +35,7 @@ public class AdsManager : MonoBehaviour {
     bool admobInterShown = false;
     bool unityadsInterShown = false;
     bool adbuddizInterShown = false;
-    bool applovingInterShown = false;
+    bool applovinInterShown = false;
     bool startappShown = false;
 
     void Awake()
@@ -102,9 +102,9 @@ public class AdsManager : MonoBehaviour {
         // The cooldown starts even when no network ends up showing an ad.
         delay = 0;
 
-        if (!applovingInterShown)
+        if (!applovinInterShown)
         {
-            applovingInterShown = true;
+            applovinInterShown = true;
             
             if (AppLovin.HasPreloadedInterstitial())
             {
@@ -168,7 +168,7 @@ public class AdsManager : MonoBehaviour {
         admobInterShown = false;
         unityadsInterShown = false;
         adbuddizInterShown = false;
-        applovingInterShown = false;
+        applovinInterShown = false;
         startappShown = false;
 
     }
@@ -183,7 +183,7 @@ public class AdsManager : MonoBehaviour {
     /// </summary>
     public void ShowRewardedVideo(RewardedVideoDelegate complete)
     {
-        rewarededVideoComplete = complete;
+        rewardedVideoComplete = complete;
         if (AppLovin.IsIncentInterstitialReady())
         {
             AppLovin.ShowRewardedInterstitial();
@@ -202,7 +202,7 @@ public class AdsManager : MonoBehaviour {
         }
     }
 
-    RewardedVideoDelegate rewarededVideoComplete;
+    RewardedVideoDelegate rewardedVideoComplete;
 
     void Update()
     {
@@ -327,13 +327,13 @@ public class AdsManager : MonoBehaviour {
     void DidFail(string adBuddizRewardedVideo)
     {
         
-        rewarededVideoComplete = null;
+        rewardedVideoComplete = null;
     }
 
     void DidNotComplete()
     {
         
-        rewarededVideoComplete = null;
+        rewardedVideoComplete = null;
     }
 
     /// <summary>
@@ -342,10 +342,10 @@ public class AdsManager : MonoBehaviour {
     /// </summary>
     void DidComplete()
     {
-        if (rewarededVideoComplete != null)
+        if (rewardedVideoComplete != null)
         {
-            var successAction = rewarededVideoComplete;
-            rewarededVideoComplete = null;
+            var successAction = rewardedVideoComplete;
+            rewardedVideoComplete = null;
             successAction();
         }
     }
