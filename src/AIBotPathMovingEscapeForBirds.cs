@@ -47,7 +47,7 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 	public float maxFarDistance = 20;
 	public float maxNearDistance = 5;
 	public float minNearDistance;
-	private bool isRuning_zigzag;
+	private bool isRunning_zigzag;
 	private float lastWalkingTime;
 	private float lastIdleTime;
 	public float walkingTime = 10;
@@ -213,17 +213,17 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 				{
 					// A new zig-zag leg is computed only after the previous endpos is reached
 					// within minDistance.
-					if (isRuning_zigzag)
+					if (isRunning_zigzag)
 					{
 						if (Vector3.Distance(endpos, animalPosition) <= minDistance)
 						{
-							isRuning_zigzag = false;
+							isRunning_zigzag = false;
 						}
 					}
 					else
 					{
 						CalculateTurnPath(posCharacter, animalPosition);
-						isRuning_zigzag = true;
+						isRunning_zigzag = true;
 					}
 				}
 				break;
@@ -251,24 +251,24 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 		if (isMove)
 		{
 			// Расчет совпадения между конечной точкой и поиском пути
-			bool pathLength = agent.CalculatePath(endpos, navMeshPath);
+			bool isPathComplete = agent.CalculatePath(endpos, navMeshPath);
 
 			// navMeshPath.status Если вычисления не правильное то и путь будет не достижимым
-			if (pathLength)
+			if (isPathComplete)
 			{
 				// Правильный путь
 				if (navMeshPath.status == UnityEngine.NavMeshPathStatus.PathComplete)
 				{
-					pathLength = true;
+					isPathComplete = true;
 				}
 				else
 				{
-					pathLength = false;
+					isPathComplete = false;
 				}
 			}
 
 			// Получить следующую точку пути.
-			if (!pathLength)
+			if (!isPathComplete)
 			{
 				// Вычислить следующую точку пути
 				trlastPoint = pathWayPoints.GetNextPoint(trlastPoint, player.heightPlayerFromground);
@@ -425,11 +425,11 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 		float distanceToAgent = Vector3.Distance(posCharacter, animalPosition);
 
 		// Рассчет  vector пути
-		var lenght1 = distanceToAgent + (distanceToAgent/m1);
+		var length = distanceToAgent + (distanceToAgent/m1);
 
 		// Определить с каким движением вернее всего побежит животное
 		var rayStartPath = new Ray(posCharacter, localcharacter);
-		var p0 = rayStartPath.GetPoint(lenght1);
+		var p0 = rayStartPath.GetPoint(length);
 
 		if (isLastTurn)
 		{
@@ -494,7 +494,7 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 			animator.SetBool(stateAlerness, false);
 			stateAnimal = StateAnimal.AlernessSprint;
 			lastPos = Vector3.zero;
-			isRuning_zigzag = false;
+			isRunning_zigzag = false;
 			isMove = true;
 			stateAlertNear = false;
 			return true;
@@ -519,14 +519,14 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 
 	
 		// Handle On Behind Bot 
-		bool isBihind = false;
+		bool isBehind = false;
 		var vectorCharToDist = animalPosition - posCharacter;
 		// Character In forward Direction and Character Forward!!
 		var AngleDir = Vector3.Angle(animalPos.forward, vectorCharToDist);
 
 		if (Mathf.Abs(AngleDir) < 90 || Mathf.Abs(AngleDir) > 270)
 		{
-			isBihind = true;
+			isBehind = true;
 		}
 
 		var typeMoving = managerFPCState.CurrentState.typeMoving;
@@ -547,13 +547,13 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 					stateAlertNear = true;
 					break;
 				case ManagerFPCState.TypeMoving.Crawl:
-					if (isBihind)
+					if (isBehind)
 					{
 						stateAlertFar = false;
 					}
 					break;
 				case ManagerFPCState.TypeMoving.Stealthily:
-					if (isBihind)
+					if (isBehind)
 					{
 						stateAlertFar = false;
 					}
@@ -576,7 +576,7 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 					stateAlertNear = true;
 					break;
 				case ManagerFPCState.TypeMoving.Crawl:
-					if (isBihind)
+					if (isBehind)
 					{
 						stateAlertFar = false;
 					}
@@ -610,7 +610,7 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 		animator.SetBool(stateAlerness, false);
 		stateAnimal = StateAnimal.AlernessSprint;
 		lastPos = Vector3.zero;
-		isRuning_zigzag = false;
+		isRunning_zigzag = false;
 		isMove = true;
 		if (transform.parent != null && transform.parent.parent != null)
 		{
@@ -661,7 +661,7 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 		managerBotState.SetState(ManagerBotState.State.Run);
 		isMove = true;
 		stateAnimal = StateAnimal.AlernessSprint;
-		isRuning_zigzag = false;
+		isRunning_zigzag = false;
 		isMove = true;
 		lastPos = Vector3.zero;
 	}

@@ -11,7 +11,7 @@ public class ArrowsToAnimals : MonoBehaviour {
 
 	public Camera mainCamera;
 
-	int exeption=0;
+	int countSteps=0;
 	public float animalDistance=30;
 	public bool isCameraFarDistance=true;
 	
@@ -61,19 +61,19 @@ public class ArrowsToAnimals : MonoBehaviour {
 	void UpdateArrow() {
 		List<GameObject> goList = spawnBots.GetList;
 		List<GameObject> goArrows = poolArrow.GetList;
-		int lenght = goList.Count;//length
-		int lenghtArrows = goArrows.Count;
-		exeption=0;
+		int length = goList.Count;
+		int lengthArrows = goArrows.Count;
+		countSteps=0;
 
 		// Grows the arrow pool to one per bot, with a 10000 step cap against a pool that never
 		// grows.
-		while(lenghtArrows < lenght)
+		while(lengthArrows < length)
 		{
 			poolArrow.CreateNoActiveObject(poolArrow.transform);
-			lenghtArrows++;
+			lengthArrows++;
 
-			exeption+=1;
- 			if(exeption > 10000)
+			countSteps+=1;
+ 			if(countSteps > 10000)
 			{
 				break;
 			}

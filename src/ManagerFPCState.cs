@@ -27,7 +27,7 @@ public class ManagerFPCState : MonoBehaviour
         /// The argument is ignored; the height moves toward this state's own height. Returns true
         /// once it is within 0.1, then snaps to the target.
         /// </summary>
-        public bool SetPositionAndEuler(DataMoving dataMoving)
+        public bool SetHeight(DataMoving dataMoving)
         {
             // Moves at most 1 unit per second; e.g. going from 2.0 to 1.0 takes about 0.9 s before
             // the snap.
@@ -51,7 +51,7 @@ public class ManagerFPCState : MonoBehaviour
     /// Holds the index of the last state that was fully applied. Speed only changes after the
     /// height has settled.
     /// </summary>
-    int lstTypeMoving = 0;
+    int lastTypeMoving = 0;
 
     public DataMoving CurrentState
     {
@@ -62,11 +62,11 @@ public class ManagerFPCState : MonoBehaviour
 
     void Update()
     {
-        if(lstTypeMoving != currentTypeMoving)
+        if(lastTypeMoving != currentTypeMoving)
         {
-            if (dataMoving[currentTypeMoving].SetPositionAndEuler(dataMoving[currentTypeMoving]))
+            if (dataMoving[currentTypeMoving].SetHeight(dataMoving[currentTypeMoving]))
             {
-                lstTypeMoving = currentTypeMoving;
+                lastTypeMoving = currentTypeMoving;
 
                 firstPersonController.Speed = dataMoving[currentTypeMoving].speed;
                 firstPersonController.AnimSpeed = dataMoving[currentTypeMoving].animationSpeed;

@@ -20,12 +20,12 @@ public class TestDirection : MonoBehaviour {
 		// distance of length/m1. For example, with length 9 and m1 3, A is 12 units beyond the
 		// target.
 		Vector3 dir = target.position - transform.position;
-		float lenth = Vector3.Distance(target.position, transform.position);
-		float aLenth = lenth+lenth/m1;
+		float length = Vector3.Distance(target.position, transform.position);
+		float aLength = length+length/m1;
 
 		//Направление ab.
 		Ray rayAB = new Ray(target.position, dir);
-		Vector3 pointA = rayAB.GetPoint(aLenth);
+		Vector3 pointA = rayAB.GetPoint(aLength);
 		this.pointA.position = pointA;
 
 		//Направление ac.
@@ -43,7 +43,7 @@ public class TestDirection : MonoBehaviour {
 		Ray rayAD = new Ray (pointA, dirB);
 		this.pointC.position = rayAD.GetPoint (m2);
 
-		Debug.DrawRay (rayAB.origin, rayAB.direction * aLenth, colorRay);
+		Debug.DrawRay (rayAB.origin, rayAB.direction * aLength, colorRay);
 
 		Debug.DrawRay (rayAC.origin, rayAC.direction * m2, colorRay2);
 		Debug.DrawRay (rayAD.origin, rayAD.direction * m2, colorRay3);

@@ -7,10 +7,10 @@ public class ZeroZones : MonoBehaviour {
 	/// <summary>
 	/// True if the position lies inside any zone's box collider. Each zone needs a BoxCollider.
 	/// </summary>
-	public bool IsZeroZones(Transform targetTransfom) {
+	public bool IsZeroZones(Transform targetTransform) {
 		//Проверить попадание не врея в нулевые зоны.
 		foreach(GameObject go in zeroZones){
-			if(PointInOABB(targetTransfom.position,go.GetComponent<BoxCollider>()))
+			if(PointInOABB(targetTransform.position,go.GetComponent<BoxCollider>()))
 				return true;
 		}
 		return false;
