@@ -25,9 +25,9 @@ public class FoodTimer : MonoBehaviour {
 	void OnEnable()
 	{
 		imgeFood.fillAmount = 1;
-		int typefood = magazineInventar.GetFood();
-		pointDeleteEat = typefood * period - period;
-		foodCount = period *typefood;
+		int countFood = magazineInventar.GetFood();
+		pointDeleteEat = countFood * period - period;
+		foodCount = period *countFood;
 		
 		perOneSecondFood=1.0f/foodCount;
 	}

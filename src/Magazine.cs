@@ -779,12 +779,12 @@ public class Magazine : MonoBehaviour
         UpdateUI();
     }
 
-    void PlayerError() {
+    void PlayError() {
         this.audioSource.clip = this.soundErr;
         this.audioSource.Play();
     }
 
-    void PlayerAccess() {
+    void PlayAccess() {
         this.audioSource.clip = this.soundBuy;
         this.audioSource.Play();
     }
@@ -795,10 +795,10 @@ public class Magazine : MonoBehaviour
     void StatusSound(int statusState, Item item) {
         if (statusState == 1)
         {
-            PlayerAccess();
+            PlayAccess();
         }
         else if(statusState == 0) {
-            PlayerError();
+            PlayError();
         }
     }
 

@@ -82,15 +82,15 @@ public class ManagerLocation : MonoBehaviour {
 		txtGold.text = AchievementsManager.CurrentGold.ToString();
 	}
 	
-	private void PlayerError(){
+	private void PlayError(){
 		audioSource.clip = soundErr;
 		audioSource.Play();
 	}
-	private void PlayerAccess(){
+	private void PlayAccess(){
 		audioSource.clip = soundBuy;
 		audioSource.Play();
     }
-	private void PlayerSelect(){
+	private void PlaySelect(){
 		audioSource.clip = soundSelect;
 		audioSource.Play();
 	}
@@ -99,13 +99,13 @@ public class ManagerLocation : MonoBehaviour {
 	/// </summary>
 	private void StatusSound(int statusState){
 		if(statusState == 0)
-			PlayerError();
+			PlayError();
 		else
 		if(statusState == 1)
-			PlayerAccess();
+			PlayAccess();
 		else
 		if(statusState == 2)
-			PlayerSelect();
+			PlaySelect();
 	}
     [System.Serializable]
     public class DataUILocation{
