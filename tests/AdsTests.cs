@@ -15,7 +15,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void J7_Ads()
+    public void Ads()
     {
         var ads = Menu();
         AppLovin.interstitialReady = Advertisement.ready = true;
@@ -33,7 +33,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void J7_RotationAndCooldown()
+    public void RotationAndCooldown()
     {
         var ads = Menu();
         void Show(float wait = 2.1f) { Engine.Run(wait); ads.ShowInterstitial(); }
@@ -60,7 +60,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void J7_RewardedPaysOnce()
+    public void RewardedPaysOnce()
     {
         var ads = Menu();
         int paid = 0;
@@ -86,7 +86,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void J7_ExitAdsQuit()
+    public void ExitAdsQuit()
     {
         var ads = Menu();
         int quits = 0;
@@ -104,7 +104,7 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void J7_InAppItem()
+    public void InAppItem()
     {
         Menu();
         Application.platform = RuntimePlatform.Android;

@@ -23,7 +23,7 @@ public class AnimalTests : GameTest
     AIBotPathMovingEscape Deer(float x, float z, float yaw = 0) => Bot(new Vector3(x, 1, z), yaw).GetComponent<AIBotPathMovingEscape>();
 
     [Fact]
-    public void J13_AnimalBehaviour()
+    public void AnimalBehaviour()
     {
         Hunt();
         var d = Deer(0, 3);
@@ -47,7 +47,7 @@ public class AnimalTests : GameTest
     }
 
     [Fact]
-    public void J13_WalksPathAndIdlesInTurns()
+    public void WalksPathAndIdlesInTurns()
     {
         Hunt();
         var d = Deer(-30, 0);
@@ -64,7 +64,7 @@ public class AnimalTests : GameTest
     }
 
     [Fact]
-    public void J13_FarBandByHunterMovement()
+    public void FarBandByHunterMovement()
     {
         Hunt();
         var d = Deer(13, 0, 90);
@@ -94,7 +94,7 @@ public class AnimalTests : GameTest
     }
 
     [Fact]
-    public void J13_DamageFlockAndDeath()
+    public void DamageFlockAndDeath()
     {
         Hunt();
         var a = Deer(-30, 0); var b = Deer(-30, 10); var c = Deer(-30, -20);
@@ -115,7 +115,7 @@ public class AnimalTests : GameTest
     }
 
     [Fact]
-    public void J14_Spawning()
+    public void Spawning()
     {
         Hunt(false);
         var times = new List<float>();
@@ -139,7 +139,7 @@ public class AnimalTests : GameTest
     }
 
     [Fact]
-    public void J14_ZeroZonesAndRetries()
+    public void ZeroZonesAndRetries()
     {
         var box = new GameObject("Z").AddComponent<BoxCollider>();
         box.size = new Vector3(2, 2, 6);
@@ -171,7 +171,7 @@ public class AnimalTests : GameTest
     }
 
     [Fact]
-    public void J16_ArrowsToFarAnimals()
+    public void ArrowsToFarAnimals()
     {
         Hunt();
         var cam = Find<Camera>("Main Camera").transform;
@@ -191,7 +191,7 @@ public class AnimalTests : GameTest
     }
 
     [Fact]
-    public void J16_DistanceRulesAndCameraTurn()
+    public void DistanceRulesAndCameraTurn()
     {
         Hunt();
         var arrowsTo = Find<ArrowsToAnimals>("Main Camera");

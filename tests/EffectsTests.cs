@@ -6,7 +6,7 @@ using Xunit;
 public class EffectsTests : GameTest
 {
     [Fact]
-    public void J18_Screenshots()
+    public void Screenshots()
     {
         StartHunt();
         var cam = Find<Camera>("Main Camera");
@@ -48,7 +48,7 @@ public class EffectsTests : GameTest
     }
 
     [Fact]
-    public void J19_Blinking()
+    public void BlinkingHighlight()
     {
         StartHunt(); // the HUD shows: the hint starts blinking, 0.02 s in
         var b = Find<Blinking>("LicenseHint");
@@ -72,7 +72,7 @@ public class EffectsTests : GameTest
     }
 
     [Fact]
-    public void J22_Helpers()
+    public void Helpers()
     {
         StartHunt();
         var target = Find<ParticleTargetUI>("Target");

@@ -4,7 +4,7 @@ using Xunit;
 public class ExperienceTests : GameTest
 {
     [Fact]
-    public void J21_ExperienceAndPrices()
+    public void ExperienceAndPrices()
     {
         Engine.LoadScene(0);
         Engine.RunFrame(0.02f);
@@ -17,7 +17,7 @@ public class ExperienceTests : GameTest
     }
 
     [Fact]
-    public void J21_LevelsAwardsAndCosts()
+    public void LevelsAwardsAndCosts()
     {
         var h = new GameObject("Helper").AddComponent<GameManagmentHelper>();
         h.init(1440, 60, 7, 10); // 24 units, thresholds 0, 10, 52, ... 2127, 2971

@@ -11,7 +11,7 @@ public class HuntTests : GameTest
     static bool Over => GameObject.Find("GameOver") != null;
 
     [Fact]
-    public void J8_Food()
+    public void Food()
     {
         PlayerPrefs.SetInt("magazine_Food", 3);
         StartHunt();
@@ -39,7 +39,7 @@ public class HuntTests : GameTest
     }
 
     [Fact]
-    public void J8_FoodTicksKeepCarry()
+    public void FoodTicksKeepCarry()
     {
         StartHunt();
         var t = Find<FoodTimer>("FoodTimer");
@@ -48,7 +48,7 @@ public class HuntTests : GameTest
     }
 
     [Fact]
-    public void J9_Collecting()
+    public void Collecting()
     {
         StartHunt();
         int gold = AchievementsManager.CurrentGold;
@@ -85,7 +85,7 @@ public class HuntTests : GameTest
     }
 
     [Fact]
-    public void J17_Warden()
+    public void Warden()
     {
         Engine.LoadScene(1);
         var check = Find<CheckLicenseScript>("Eger");

@@ -23,7 +23,7 @@ public class HunterTests : GameTest
     }
 
     [Fact]
-    public void J10_MovementModes()
+    public void MovementModes()
     {
         Hunt();
         var fpc = Find<FirstPersonController>("Hunter");
@@ -38,7 +38,7 @@ public class HunterTests : GameTest
     }
 
     [Fact]
-    public void J10_HeightEasesThenSpeedApplies()
+    public void HeightEasesThenSpeedApplies()
     {
         Hunt();
         var fpc = Find<FirstPersonController>("Hunter");
@@ -61,7 +61,7 @@ public class HunterTests : GameTest
     }
 
     [Fact]
-    public void J11_Shooting()
+    public void Shooting()
     {
         Hunt();
         var t = Box(50, "Bot").AddComponent<Player>();
@@ -83,7 +83,7 @@ public class HunterTests : GameTest
     }
 
     [Fact]
-    public void J11_HeadWallAndMiss()
+    public void HeadWallAndMiss()
     {
         Hunt();
         hp.magazine = null;
@@ -116,7 +116,7 @@ public class HunterTests : GameTest
     }
 
     [Fact]
-    public void J11_NoShotWhenPausedOrEmpty()
+    public void NoShotWhenPausedOrEmpty()
     {
         Engine.LoadScene(1);
         Engine.RunFrame(0.02f);
@@ -139,7 +139,7 @@ public class HunterTests : GameTest
     }
 
     [Fact]
-    public void J11_TimeManagerBehaviours()
+    public void TimeManagerBehaviours()
     {
         int calls = 0;
         TimeManager Tm(TB b, GameObject parent = null)
@@ -170,7 +170,7 @@ public class HunterTests : GameTest
     }
 
     [Fact]
-    public void J12_WeaponShowHideReload()
+    public void WeaponShowHideReload()
     {
         Hunt();
         var a = Find<Animator>("ShotGun");
@@ -196,7 +196,7 @@ public class HunterTests : GameTest
     }
 
     [Fact]
-    public void J12_ShotgunOneRoundPerExitAndBusy()
+    public void ShotgunOneRoundPerExitAndBusy()
     {
         Hunt();
         hp.magazine = null;
@@ -219,7 +219,7 @@ public class HunterTests : GameTest
     }
 
     [Fact]
-    public void J12_WeaponChange()
+    public void WeaponChange()
     {
         Hunt();
         hp.OnBtnClickSetWeapon(1);
@@ -241,7 +241,7 @@ public class HunterTests : GameTest
     }
 
     [Fact]
-    public void J15_StartAtChosenLocation()
+    public void StartAtChosenLocation()
     {
         ManagerLocation.currentIndexLocation = 3;
         StartHunt();
@@ -249,7 +249,7 @@ public class HunterTests : GameTest
     }
 
     [Fact]
-    public void J15_RandomLocation()
+    public void RandomLocation()
     {
         ManagerLocation.currentIndexLocation = 99;
         var seen = new System.Collections.Generic.HashSet<string>();

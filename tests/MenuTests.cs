@@ -18,7 +18,7 @@ public class MenuTests : GameTest
     static bool Bought(int level) => PlayerPrefs.GetInt("LocationIsBuy" + level) == 1;
 
     [Fact]
-    public void J1_LevelSelectAndPurchase()
+    public void LevelSelectAndPurchase()
     {
         var m = OpenMap();
         Assert.True(Bought(0));
@@ -39,7 +39,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J1_LockAndPurchaseOrder()
+    public void LockAndPurchaseOrder()
     {
         var m = OpenMap();
         AchievementsManager.AddGold(300);
@@ -59,7 +59,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J2_SceneLoading()
+    public void SceneLoading()
     {
         var m = OpenMap();
         Tap(m, 0);
@@ -72,7 +72,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J3_MapMenuSwitch()
+    public void MapMenuSwitch()
     {
         Engine.LoadScene(0);
         Engine.RunFrame(0.02f);
@@ -97,7 +97,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J4_MenuSelector()
+    public void MenuSelector()
     {
         var m = OpenMap();
         var s = Find<UISelectObject>("Selector");
@@ -108,7 +108,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void J5_PersistentBackground()
+    public void PersistentBackground()
     {
         Engine.LoadScene(0);
         Engine.RunFrame(0.02f);

@@ -17,7 +17,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J6_Shop()
+    public void Shop()
     {
         var m = Open();
         var hud = m.goActive[0];
@@ -63,7 +63,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J6_RefusalsAndStackLimits()
+    public void RefusalsAndStackLimits()
     {
         var m = Open();
         Buy(m, "License"); // single item already owned
@@ -97,7 +97,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J6_LicenceBadges()
+    public void LicenceBadges()
     {
         string[] ids = { "License", "PremiumLicense", "MultiPremiumLicense", null };
         for (int c = 0; c < 4; c++)
@@ -119,7 +119,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J6_LevelWear()
+    public void LevelWear()
     {
         var m = Open();
         Magazine.Item lic = It(m, "License"), kar = It(m, "Karabin");
@@ -143,7 +143,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void J6_ShootSomeGunAndReplay()
+    public void ShootSomeGunAndReplay()
     {
         var m = Open();
         Assert.False(m.ShootSomeGun(1)); // no karabin ammo

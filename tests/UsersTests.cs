@@ -24,7 +24,7 @@ public class UsersTests : GameTest
     }
 
     [Fact]
-    public void J20_PlayerRegistration()
+    public void PlayerRegistration()
     {
         using var reg = new RegistryServer();
         var u = Menu(reg.Url);
@@ -44,7 +44,7 @@ public class UsersTests : GameTest
     }
 
     [Fact]
-    public void J20_ErrorStatusAndNetworkFailure()
+    public void ErrorStatusAndNetworkFailure()
     {
         using var reg = new RegistryServer();
         var u = Menu(reg.Url);
@@ -68,7 +68,7 @@ public class UsersTests : GameTest
     }
 
     [Fact]
-    public void J20_Facebook()
+    public void Facebook()
     {
         using var reg = new RegistryServer();
         var u = Menu(reg.Url);
