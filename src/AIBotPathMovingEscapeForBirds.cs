@@ -330,7 +330,7 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 		isMove = true;
 	}
 
-	// Состояние - ходить, спокойнорезвясь
+	// Состояние - ходить, спокойно резвясь
 	private void MovingPathWalking()
 	{
 		Vector3 animalPosition = transform.position;
@@ -414,17 +414,17 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 
 	/// <summary>
 	/// Вычислить, как животное должно двигаться дальше (рассчитать Zig-Zag)
-	/// Вычислить путь имитации исхода, как по разметкам - какой маршрут должно пробегать животное до его достижения безопасногоокруга
+	/// Вычислить путь имитации исхода, как по разметкам - какой маршрут должно пробегать животное до его достижения безопасного круга
 	/// </summary>
-	/// <param name="posCharacter">Позиция character ct</param>
+	/// <param name="posCharacter">Позиция персонажа</param>
 	/// <param name="animalPosition">Позиция животного</param>
 	private void CalculateTurnPath(Vector3 posCharacter, Vector3 animalPosition)
 	{
-		// Рассчет даstance vector between the character and the animal - прямая дальность от character до животного
+		// Вектор от персонажа к животному и прямая дальность между ними
 		Vector3 localcharacter = animalPosition - posCharacter;
 		float distanceToAgent = Vector3.Distance(posCharacter, animalPosition);
 
-		// Рассчет  vector пути
+		// Длина пути: за животное, дальше от персонажа
 		var length = distanceToAgent + (distanceToAgent/m1);
 
 		// Определить с каким движением вернее всего побежит животное
@@ -465,7 +465,7 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 
 
 	/// <summary>
-	/// Alert with the property far state
+	/// Far alert: the animal stops and looks around.
 	/// </summary>
 	private bool AlertAlgorithmFar()
 	{
@@ -484,7 +484,7 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Алерт с характенристикой нет состояния - N
+	/// Near alert: the animal flees at a run.
 	/// </summary>
 	private bool AlertAlgorithmNear()
 	{
@@ -505,7 +505,7 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 
 
 	/// <summary>
-	/// Checking animat
+	/// Sets the far and near alerts from the hunter's distance and way of moving.
 	/// </summary>
 	private void CheckingAlerting()
 	{
@@ -518,10 +518,9 @@ public class AIBotPathMovingEscapeForBirds : MonoBehaviour
 		float dist = Vector3.Distance(posCharacter, animalPosition);
 
 	
-		// Handle On Behind Bot 
+		// The hunter is behind when the animal faces away from it.
 		bool isBehind = false;
 		var vectorCharToDist = animalPosition - posCharacter;
-		// Character In forward Direction and Character Forward!!
 		var AngleDir = Vector3.Angle(animalPos.forward, vectorCharToDist);
 
 		if (Mathf.Abs(AngleDir) < 90 || Mathf.Abs(AngleDir) > 270)
