@@ -16,7 +16,7 @@ public class TakeScreensShotBakground : MonoBehaviour {
 
 	public bool isTakeScreenShotFromPostRenderer = false;
 
-	private bool takeHiResShot2 = false;
+	private bool takeFileShot = false;
 	void Start () {
 		mainCamera = GetComponent<Camera>();
 	}
@@ -68,10 +68,10 @@ public class TakeScreensShotBakground : MonoBehaviour {
 		
 	[ContextMenu("Take Screen")]
 	public void TakeScreenShot(){
-		takeHiResShot2 = true;
+		takeFileShot = true;
 	}
-	private int funcWidth = 2208;
-	private int funcHeight = 1242;
+	private int shotWidth = 2208;
+	private int shotHeight = 1242;
 
 
 
@@ -79,22 +79,22 @@ public class TakeScreensShotBakground : MonoBehaviour {
 	/// Runs in LateUpdate so the frame's updates are finished before the fixed 2208x1242 capture.
 	/// </summary>
 	void LateUpdate() {
-	    if(takeHiResShot2){
-			takeHiResShot2 = false;
+	    if(takeFileShot){
+			takeFileShot = false;
 			
-	    	RenderTexture rt = new RenderTexture(funcWidth, funcHeight, 24);
+	    	RenderTexture rt = new RenderTexture(shotWidth, shotHeight, 24);
 		    mainCamera.targetTexture = rt;
-			Texture2D tex = new Texture2D(funcWidth, funcHeight, TextureFormat.RGB24, false);
+			Texture2D tex = new Texture2D(shotWidth, shotHeight, TextureFormat.RGB24, false);
 	   
 		    mainCamera.Render();
 		    RenderTexture.active = rt;
-		    tex.ReadPixels(new Rect(0, 0, funcWidth, funcHeight), 0, 0);
+		    tex.ReadPixels(new Rect(0, 0, shotWidth, shotHeight), 0, 0);
 	    	mainCamera.targetTexture = null;
 			RenderTexture.active = null;
 	   		Destroy(rt);
 		    byte[] bytes = tex.EncodeToPNG();
 		    Destroy(tex);
-		    string filename = ScreenShotName(funcWidth, funcHeight);
+		    string filename = ScreenShotName(shotWidth, shotHeight);
 		    System.IO.File.WriteAllBytes(filename, bytes);
 			Debug.Log(String.Format("Took screenshot to: {0}", filename));
 		    takeHiResShot = false;
